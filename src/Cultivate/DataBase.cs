@@ -417,7 +417,7 @@ namespace Cultivate
             if (string.IsNullOrEmpty (dataarr [3])) {
                 return 1;
             }
-            var tempDict = Globals.ConvertStringToIntToIntOfDict (str);
+            var tempDict = Globals.ConvertStringToIntToIntOfDict (dataarr[3]);
             if(tempDict == null || tempDict.Count <= 0){
                 return 1;
             }

@@ -1,0 +1,42 @@
+using UnityEngine;
+using Cultivate;
+
+/// <summary>
+/// The scene's first object: loads the saved game, or starts a new one, then shows the title
+/// screen.
+/// </summary>
+public class Game : MonoBehaviour
+{
+    private static Game _instance;
+    public static Game Instance
+    {
+        get
+        {
+            return _instance;
+        }
+    }
+
+    /// <summary>
+    /// Set when a tap on the character opens its panel from the room.
+    /// </summary>
+    public bool isModelToPanel;
+
+    private void Awake()
+    {
+        _instance = this;
+        string saved = PlayerPrefsDict.GetString("DataBase");
+        if (saved == "")
+        {
+            DataBase.Instance.InitNew();
+        }
+        else
+        {
+            DataBase.Instance.Load(saved);
+        }
+    }
+
+    private void Start()
+    {
+        UIScreenController.Instance.PushScreen("CoverUI");
+    }
+}
