@@ -24,12 +24,11 @@ public class Game : MonoBehaviour
     private void Awake()
     {
         _instance = this;
+        // InitNew comes first even for a saved game: Load pads a save from fewer rooms through
+        // the category states, which must exist by then.
+        DataBase.Instance.InitNew();
         string saved = PlayerPrefsDict.GetString("DataBase");
-        if (saved == "")
-        {
-            DataBase.Instance.InitNew();
-        }
-        else
+        if (saved != "")
         {
             DataBase.Instance.Load(saved);
         }

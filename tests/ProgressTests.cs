@@ -72,8 +72,11 @@ public class ProgressTests : GameTest
 
         // A save from when there was one room, completed: padded, and the next room unlocked.
         fields[0] = "2";
-        db.Load(string.Join("?", fields));
+        PlayerPrefsDict.SetString("DataBase", string.Join("?", fields));
+        Restart();
+        new GameObject("Game").AddComponent<Game>();
         Assert.True(db.HasRoomCompleted(10001));
+        Assert.Equal(100101, db.GetPlacedFurniture(1001));
         Assert.True(db.HasRoomUnlocked(20001));
         Assert.False(db.HasRoomUnlocked(30001));
 

@@ -218,7 +218,6 @@ public class RoomTests : GameTest
         Assert.Equal("build_completed", SoundManager.Instance.GetComponent<AudioSource>().played[0].name);
         UIScreenController.Instance.ClosePopup(null);
 
-        UIGuildNotify.Instance.OnStart(UIGuildNotify.Type.Once, 2);
         PlayCompletedPopup();
         Assert.Equal(1 + 1 + 4, SoundManager.Instance.GetComponent<AudioSource>().played.Count);
         Assert.True(UISharePopup.roomComplete);

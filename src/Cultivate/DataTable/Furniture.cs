@@ -1,14 +1,14 @@
 namespace Cultivate.DataTable
 {
     /// <summary>
-    /// How a category or a piece is paid for. Other is neither coins nor keys, so PurchaseHandler
+    /// How a category or a piece is paid for. Free is neither coins nor keys: PurchaseHandler
     /// deducts nothing for it.
     /// </summary>
     public enum UnlockType
     {
         Coin,
         Key,
-        Other
+        Free
     }
 
     [System.Serializable]
