@@ -73,6 +73,10 @@ public static class Program
         Console.WriteLine("After 0.5 s: screens [{0}]", scene.ActiveScreens());
         scene.cover.OnClick();
         Console.WriteLine("Title screen tapped: went to [{0}]", scene.ActiveScreens());
+        if (Dialogue.DialogueDatas.Instance.lines != null)
+        {
+            Console.WriteLine("  Story: " + string.Join(" / ", Dialogue.DialogueDatas.Instance.lines));
+        }
 
         scene.room.OnEnter();
         scene.room.ResetAllPlacedFurnitureModel();
@@ -137,7 +141,9 @@ public static class Program
             if (audio.played.Count > heard)
             {
                 heard = audio.played.Count;
-                Console.WriteLine("  Tour: camera at {0}, {1} shown", scene.roomCamera.transform.position, audio.played[heard - 1].name);
+                FurnitureModelHelper place = scene.places[heard - 2];
+                Console.WriteLine("  Tour: camera at {0}, {1} shows piece {2}", scene.roomCamera.transform.position,
+                    Name(place), DataBase.Instance.GetPlacedFurniture(place.CategoryID));
             }
         }
         Console.WriteLine("Photo taken at {0}; screens [{1}]", CameraShot.Instance.photos[0], scene.ActiveScreens());
