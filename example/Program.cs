@@ -7,30 +7,7 @@ using Cultivate;
 
 public static class Program
 {
-    private const float FrameTime = 1f / 30f;
     private static Scene scene;
-
-    private static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            Engine.RunFrame(FrameTime);
-        }
-    }
-
-    private static void Touch(TouchPhase phase, Vector2 position, Vector2 delta)
-    {
-        Input.mousePosition = position;
-        Input.touches = new[] { new Touch { phase = phase, position = position, deltaPosition = delta } };
-        Engine.RunFrame(FrameTime);
-    }
-
-    private static void Tap(Vector3 world)
-    {
-        Vector2 screen = scene.roomCamera.Camera.WorldToScreenPoint(world);
-        Touch(TouchPhase.Began, screen, new Vector2(0f, 0f));
-        Touch(TouchPhase.Ended, screen, new Vector2(0f, 0f));
-    }
 
     private static void PrintProgress(string title)
     {
@@ -66,10 +43,10 @@ public static class Program
         scene = Scene.Build();
         PrintProgress(hadSave ? "Saved game loaded:" : "New game:");
 
-        Frames(1);
+        Scene.Frames(1);
         Console.WriteLine("Title screen shown: screens [{0}], icon ad showing {1}, free videos today {2}",
             scene.ActiveScreens(), AdStrategy.Instance.iconAdShowing, GameDataInfo.Instance.DayFreeVideoGetCoinAmount);
-        Frames(20);
+        Scene.Frames(20);
         Console.WriteLine("After 0.5 s: screens [{0}]", scene.ActiveScreens());
         scene.cover.OnClick();
         Console.WriteLine("Title screen tapped: went to [{0}]", scene.ActiveScreens());
@@ -80,20 +57,20 @@ public static class Program
 
         scene.room.OnEnter();
         scene.room.ResetAllPlacedFurnitureModel();
-        Frames(1);
+        Scene.Frames(1);
         Console.WriteLine("Room {0} entered: camera renders {1}, door open {2}, character {3}",
             scene.room.RoomID, scene.roomCamera.Camera.enabled, scene.door.transform.Find("Open").gameObject.activeSelf,
             (Characters.CharacterType)GameDataInfo.Instance.currentCharacter);
 
         Vector2 start = new Vector2(960f, 300f);
-        Touch(TouchPhase.Began, start, new Vector2(0f, 0f));
+        Scene.Touch(TouchPhase.Began, start);
         for (int i = 0; i < 8; i++)
         {
-            Touch(TouchPhase.Moved, start, new Vector2(-150f, 0f));
+            Scene.Touch(TouchPhase.Moved, start, -150f);
         }
         Console.WriteLine("Camera dragged to {0}", scene.roomCamera.transform.position);
-        Touch(TouchPhase.Ended, start, new Vector2(0f, 0f));
-        Frames(90);
+        Scene.Touch(TouchPhase.Ended, start);
+        Scene.Frames(90);
         Console.WriteLine("Camera released; momentum and spring left it at rest at {0}", scene.roomCamera.transform.position);
 
         bool bought = true;
@@ -107,7 +84,7 @@ public static class Program
                 {
                     continue;
                 }
-                Tap(place.transform.position);
+                scene.Tap(place.transform.position);
                 bought = true;
                 Console.WriteLine("Tapped {0}: placed piece {1}; coins {2}, keys {3} left",
                     Name(place), DataBase.Instance.GetPlacedFurniture(place.CategoryID),
@@ -137,7 +114,7 @@ public static class Program
         int heard = audio.played.Count;
         for (int frame = 0; frame < 1000 && !scene.Screen("BuildSharePopup").gameObject.activeSelf; frame++)
         {
-            Frames(1);
+            Scene.Frames(1);
             if (audio.played.Count > heard)
             {
                 heard = audio.played.Count;
@@ -147,12 +124,12 @@ public static class Program
             }
         }
         Console.WriteLine("Photo taken at {0}; screens [{1}]", CameraShot.Instance.photos[0], scene.ActiveScreens());
-        Frames(5);
+        Scene.Frames(5);
         UIScreenController.Instance.ClosePopup(null);
         Console.WriteLine("Share popup closed by a tap");
         for (int frame = 0; frame < 1000 && scene.completedPopup.gameObject.activeSelf; frame++)
         {
-            Frames(1);
+            Scene.Frames(1);
         }
         Console.WriteLine("Camera walked to the door at {0}; door open {1}; screens [{2}]", scene.roomCamera.transform.position,
             scene.door.transform.Find("Open").gameObject.activeSelf, scene.ActiveScreens());

@@ -44,28 +44,6 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.FilePath = prefsPath;
     }
 
-    protected static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            Engine.RunFrame(1f / 30f);
-        }
-    }
-
-    protected static void Touch(TouchPhase phase, Vector2 position, float dx = 0f)
-    {
-        Input.mousePosition = position;
-        Input.touches = new[] { new Touch { phase = phase, position = position, deltaPosition = new Vector2(dx, 0f) } };
-        Engine.RunFrame(1f / 30f);
-    }
-
-    protected static void Tap(Scene scene, Vector3 world)
-    {
-        Vector2 screen = scene.roomCamera.Camera.WorldToScreenPoint(world);
-        Touch(TouchPhase.Began, screen);
-        Touch(TouchPhase.Ended, screen);
-    }
-
     /// <summary>Places every category of the room in order, as the player would build it.</summary>
     protected static void BuildRoom(int roomId)
     {

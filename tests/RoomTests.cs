@@ -10,7 +10,7 @@ public class RoomTests : GameTest
     public RoomTests()
     {
         scene = Scene.Build();
-        Frames(1);
+        Scene.Frames(1);
     }
 
     private GameObject Model(int index, int piece = 0)
@@ -52,23 +52,23 @@ public class RoomTests : GameTest
     public void DragPansWithinTheClampWithMomentumAndSpringsBack()
     {
         scene.room.OnEnter();
-        Touch(TouchPhase.Began, Center);
-        Touch(TouchPhase.Moved, Center, -96f);
+        Scene.Touch(TouchPhase.Began, Center);
+        Scene.Touch(TouchPhase.Moved, Center, -96f);
         float released = scene.roomCamera.transform.position.x;
         Assert.Equal(0.2f, released, 3);
-        Touch(TouchPhase.Ended, Center);
-        Frames(60);
+        Scene.Touch(TouchPhase.Ended, Center);
+        Scene.Frames(60);
         // Momentum carries on past the release, less than the 0.67 share of the step it gathered.
         Assert.InRange(scene.roomCamera.transform.position.x, 0.22f, 0.2f * 1.67f);
 
-        Touch(TouchPhase.Began, Center);
+        Scene.Touch(TouchPhase.Began, Center);
         for (int i = 0; i < 10; i++)
         {
-            Touch(TouchPhase.Moved, Center, -300f);
+            Scene.Touch(TouchPhase.Moved, Center, -300f);
         }
         Assert.Equal(2f, scene.roomCamera.transform.position.x, 3);
-        Touch(TouchPhase.Ended, Center);
-        Frames(60);
+        Scene.Touch(TouchPhase.Ended, Center);
+        Scene.Frames(60);
         Assert.Equal(1.5f, scene.roomCamera.transform.position.x, 2);
     }
 
@@ -77,26 +77,26 @@ public class RoomTests : GameTest
     {
         scene.room.OnEnter();
         GameDataInfo.Instance.amountOfCoins = 50;
-        Tap(scene, Model(0).transform.position);
+        scene.Tap(Model(0).transform.position);
         Assert.True(scene.Screen("BuildNotEnoughPopup").gameObject.activeSelf);
         Assert.Equal(-1, DataBase.Instance.GetPlacedFurniture(1001));
 
         GameDataInfo.Instance.amountOfCoins = 1000;
         UIDecorateSystem.Instance.isAnimating = true;
-        Tap(scene, Model(0).transform.position);
+        scene.Tap(Model(0).transform.position);
         Assert.Equal(-1, DataBase.Instance.GetPlacedFurniture(1001));
         UIDecorateSystem.Instance.isAnimating = false;
 
         // A touch that moves more than 10 px is a drag, not a tap.
-        Touch(TouchPhase.Began, scene.roomCamera.Camera.WorldToScreenPoint(Model(0).transform.position));
-        Touch(TouchPhase.Moved, scene.roomCamera.Camera.WorldToScreenPoint(Model(0).transform.position), 11f);
-        Touch(TouchPhase.Ended, scene.roomCamera.Camera.WorldToScreenPoint(Model(0).transform.position));
+        Scene.Touch(TouchPhase.Began, scene.roomCamera.Camera.WorldToScreenPoint(Model(0).transform.position));
+        Scene.Touch(TouchPhase.Moved, scene.roomCamera.Camera.WorldToScreenPoint(Model(0).transform.position), 11f);
+        Scene.Touch(TouchPhase.Ended, scene.roomCamera.Camera.WorldToScreenPoint(Model(0).transform.position));
         Assert.Equal(-1, DataBase.Instance.GetPlacedFurniture(1001));
-        Frames(60);
+        Scene.Frames(60);
 
         foreach (int i in new[] { 0, 1, 2, 3 })
         {
-            Tap(scene, Model(i).transform.position);
+            scene.Tap(Model(i).transform.position);
         }
         Assert.Equal(100401, DataBase.Instance.GetPlacedFurniture(1004));
         Assert.Equal(400, GameDataInfo.Instance.amountOfCoins);
@@ -112,12 +112,12 @@ public class RoomTests : GameTest
     public void TappingTheCharacterOpensItsScreenAndKeepsThePose()
     {
         scene.room.OnEnter();
-        Touch(TouchPhase.Began, Center);
-        Touch(TouchPhase.Moved, Center, -96f);
-        Touch(TouchPhase.Ended, Center);
-        Frames(60);
+        Scene.Touch(TouchPhase.Began, Center);
+        Scene.Touch(TouchPhase.Moved, Center, -96f);
+        Scene.Touch(TouchPhase.Ended, Center);
+        Scene.Frames(60);
         Vector3 pose = scene.roomCamera.transform.position;
-        Tap(scene, scene.character.transform.position);
+        scene.Tap(scene.character.transform.position);
         Assert.True(scene.Screen("CharacterScreen").gameObject.activeSelf);
         Assert.True(Game.Instance.isModelToPanel);
         Assert.Contains("ui_click_screen_role", IvyCloud.Instance.events);
@@ -136,9 +136,9 @@ public class RoomTests : GameTest
 
         arrived = false;
         scene.room.OnRoomCameraAutoMove(new Vector3(5f, 0f, 0f), () => arrived = true);
-        Frames(5);
+        Scene.Frames(5);
         Assert.False(arrived);
-        Frames(40);
+        Scene.Frames(40);
         Assert.True(arrived);
         Assert.InRange(scene.roomCamera.transform.position.x, 1.97f, 2f);
 
@@ -146,7 +146,7 @@ public class RoomTests : GameTest
         scene.roomCamera.SetToOrigin(() => arrived = true);
         scene.room.OnExit();
         scene.room.OnEnter();
-        Frames(60);
+        Scene.Frames(60);
         Assert.False(arrived);
         scene.roomCamera.SetToOrigin(() => arrived = true);
         Assert.True(arrived);
@@ -162,13 +162,13 @@ public class RoomTests : GameTest
             speeches++;
             return 30;
         };
-        Frames(89);
+        Scene.Frames(89);
         Assert.Equal(0, speeches);
-        Frames(1);
+        Scene.Frames(1);
         Assert.Equal(1, speeches);
-        Frames(30 + 89);
+        Scene.Frames(30 + 89);
         Assert.Equal(1, speeches);
-        Frames(1);
+        Scene.Frames(1);
         Assert.Equal(2, speeches);
 
         scene.room.HideCharacter(1002);
@@ -184,7 +184,7 @@ public class RoomTests : GameTest
         scene.room.ShowCharacter(true, 1001);
         Assert.False(scene.character.enabled);
         Assert.True(scene.character.transform.Find("Puppy").gameObject.activeSelf);
-        Frames(1);
+        Scene.Frames(1);
         Assert.True(scene.character.enabled);
     }
 
@@ -196,13 +196,13 @@ public class RoomTests : GameTest
         scene.completedPopup.Then();
         for (int i = 0; i < 1000 && !scene.Screen("BuildSharePopup").gameObject.activeSelf; i++)
         {
-            Frames(1);
+            Scene.Frames(1);
         }
-        Frames(3);
+        Scene.Frames(3);
         UIScreenController.Instance.ClosePopup(null);
         for (int i = 0; i < 1000 && scene.completedPopup.gameObject.activeSelf; i++)
         {
-            Frames(1);
+            Scene.Frames(1);
         }
     }
 
@@ -212,7 +212,7 @@ public class RoomTests : GameTest
         UIScreenController.Instance.PushPopup("BuildCompletedPopup");
         Assert.Equal("videoreborn", JniSdk.adRequests[0][0]);
         Assert.True(scene.completedPopup.transform.Find("Particles").GetComponent<ParticleSystem>().isPlaying);
-        Frames(3);
+        Scene.Frames(3);
         Transform finish = scene.completedPopup.transform.Find("Finish");
         Assert.InRange(finish.localScale.x, 0.1f, 0.9f);
         Assert.Equal("build_completed", SoundManager.Instance.GetComponent<AudioSource>().played[0].name);

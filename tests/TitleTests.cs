@@ -8,7 +8,7 @@ public class TitleTests : GameTest
     private Scene StartGame()
     {
         Scene scene = Scene.Build();
-        Frames(1);
+        Scene.Frames(1);
         return scene;
     }
 
@@ -30,7 +30,7 @@ public class TitleTests : GameTest
 
         scene.cover.OnClick();
         Assert.True(Shown(scene, "CoverUI"));
-        Frames(16);
+        Scene.Frames(16);
         Assert.False(Shown(scene, "ReturnRewardPopup"));
         Assert.False(Shown(scene, "CompensatePopup"));
         scene.cover.OnClick();
@@ -63,7 +63,7 @@ public class TitleTests : GameTest
     {
         RiseSdk.Instance.remoteConfig["first_start_stage_config"] = 1;
         Scene scene = StartGame();
-        Frames(16);
+        Scene.Frames(16);
         scene.cover.OnClick();
         Assert.True(Shown(scene, "FrontUI"));
         Assert.True(GameDataInfo.Instance.dialogueCompleted);
@@ -75,7 +75,7 @@ public class TitleTests : GameTest
     {
         GameDataInfo.Instance.LastPlayTime = DateTime.UtcNow.AddDays(-4);
         Scene scene = StartGame();
-        Frames(16);
+        Scene.Frames(16);
         Assert.True(Shown(scene, "ReturnRewardPopup"));
         DateTime today = DateTime.UtcNow;
         Assert.Equal(new DateTime(today.Year, today.Month, today.Day, 23, 59, 0), GameDataInfo.Instance.LastPlayTime);
@@ -87,7 +87,7 @@ public class TitleTests : GameTest
         ServeTimeUpdate.Instance.offline = true;
         GameDataInfo.Instance.LastPlayTime = DateTime.UtcNow.AddDays(-4);
         Scene scene = StartGame();
-        Frames(16);
+        Scene.Frames(16);
         Assert.False(Shown(scene, "ReturnRewardPopup"));
         Assert.Equal(23, GameDataInfo.Instance.LastPlayTime.Hour);
         Assert.False(GameDataInfo.Instance.ChangeLocalTime);
@@ -95,7 +95,7 @@ public class TitleTests : GameTest
         // A last play time ahead of the clock means the clock was turned back.
         GameDataInfo.Instance.LastPlayTime = DateTime.UtcNow.AddDays(2);
         UIScreenController.Instance.PushScreen("CoverUI");
-        Frames(16);
+        Scene.Frames(16);
         Assert.True(GameDataInfo.Instance.ChangeLocalTime);
     }
 
@@ -105,7 +105,7 @@ public class TitleTests : GameTest
         Scene scene = Scene.Build();
         DataBase.Instance.UnlockRoom(1);
         GameDataInfo.Instance.CollectCharacterPrice(Characters.CharacterType.Kitty, 500);
-        Frames(17);
+        Scene.Frames(17);
         Assert.True(Shown(scene, "CompensatePopup"));
         Assert.Equal(1500, GameDataInfo.Instance.amountOfCoins);
         Assert.Equal(15, GameDataInfo.Instance.amountOfKeys);
@@ -113,7 +113,7 @@ public class TitleTests : GameTest
         scene.Screen("CompensatePopup").Show();
         Restart();
         Scene next = Scene.Build();
-        Frames(17);
+        Scene.Frames(17);
         Assert.False(Shown(next, "CompensatePopup"));
         Assert.Equal(1500, GameDataInfo.Instance.amountOfCoins);
     }
