@@ -11,6 +11,10 @@ public class CoverUI : UIBaseScreen
     /// </summary>
     bool canChange = false;
     bool hasShowed = false;
+    /// <summary>
+    /// Set when CheckReturnTime opens the return reward popup, so compensation queues behind it.
+    /// </summary>
+    bool hasPopupShowed = false;
 
     public override void Show()
     {
@@ -89,7 +93,7 @@ public class CoverUI : UIBaseScreen
     {
         yield return new WaitForSeconds(0.5f);
 
-        bool hasPopupShowed = false;
+        hasPopupShowed = false;
 
         if (ServeTimeUpdate.Instance.ServerTimeValid())
         {
@@ -160,6 +164,7 @@ public class CoverUI : UIBaseScreen
             !GameDataInfo.Instance.ChangeLocalTime)
         {
             UIScreenController.Instance.PushPopup("ReturnRewardPopup");
+            hasPopupShowed = true;
         }
         GameDataInfo.Instance.ChangeLocalTime = false;
         GameDataInfo.Instance.LastPlayTime = dayToCache;

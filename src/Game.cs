@@ -24,8 +24,8 @@ public class Game : MonoBehaviour
     private void Awake()
     {
         _instance = this;
-        // InitNew comes first even for a saved game: Load pads a save from fewer rooms through
-        // the category states, which must exist by then.
+        // InitNew comes first even for a saved game: Load keeps what an empty field of the save
+        // leaves, so a new game's values stand there.
         DataBase.Instance.InitNew();
         string saved = PlayerPrefsDict.GetString("DataBase");
         if (saved != "")

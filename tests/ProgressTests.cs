@@ -70,15 +70,21 @@ public class ProgressTests : GameTest
         BuildRoom(10001);
         string[] fields = db.Save().Split('?');
 
-        // A save from when there was one room, completed: padded, and the next room unlocked.
-        fields[0] = "2";
-        PlayerPrefsDict.SetString("DataBase", string.Join("?", fields));
-        Restart();
-        new GameObject("Game").AddComponent<Game>();
-        Assert.True(db.HasRoomCompleted(10001));
-        Assert.Equal(100101, db.GetPlacedFurniture(1001));
-        Assert.True(db.HasRoomUnlocked(20001));
-        Assert.False(db.HasRoomUnlocked(30001));
+        // A save from when there was one room, completed, or from when the next one was locked:
+        // the next room is unlocked with its first categories.
+        foreach (string rooms in new[] { "2", "2,0,0,0,0" })
+        {
+            fields[0] = rooms;
+            fields[3] = "1001:3,1002:3,1003:3,1004:3";
+            PlayerPrefsDict.SetString("DataBase", string.Join("?", fields));
+            Restart();
+            new GameObject("Game").AddComponent<Game>();
+            Assert.True(db.HasRoomCompleted(10001));
+            Assert.Equal(100101, db.GetPlacedFurniture(1001));
+            Assert.True(db.HasRoomUnlocked(20001));
+            Assert.False(db.HasRoomUnlocked(30001));
+            Assert.Equal(1, State(2001));
+        }
 
         // A save without the free-view field: living-room categories get a locked piece.
         db.InitNew();

@@ -61,6 +61,14 @@ public class RoomTests : GameTest
         // Momentum carries on past the release, less than the 0.67 share of the step it gathered.
         Assert.InRange(scene.roomCamera.transform.position.x, 0.22f, 0.2f * 1.67f);
 
+        // The other way too.
+        released = scene.roomCamera.transform.position.x - 0.2f;
+        Scene.Touch(TouchPhase.Began, Center);
+        Scene.Touch(TouchPhase.Moved, Center, 96f);
+        Scene.Touch(TouchPhase.Ended, Center);
+        Scene.Frames(60);
+        Assert.InRange(scene.roomCamera.transform.position.x, released - 0.2f * 0.67f, released - 0.02f);
+
         Scene.Touch(TouchPhase.Began, Center);
         for (int i = 0; i < 10; i++)
         {
@@ -150,6 +158,15 @@ public class RoomTests : GameTest
         Assert.False(arrived);
         scene.roomCamera.SetToOrigin(() => arrived = true);
         Assert.True(arrived);
+
+        // Without a callback the move still ends, and touches drag again.
+        scene.room.OnRoomCameraAutoMove(new Vector3(-5f, 0f, 0f), null);
+        Scene.Frames(45);
+        float arrivedAt = scene.roomCamera.transform.position.x;
+        Assert.True(arrivedAt < -1.9f);
+        Scene.Touch(TouchPhase.Began, Center);
+        Scene.Touch(TouchPhase.Moved, Center, -96f);
+        Assert.Equal(arrivedAt + 0.2f, scene.roomCamera.transform.position.x, 2);
     }
 
     [Fact]

@@ -41,6 +41,11 @@ namespace Cultivate
         /// Indexed by room position in Blackboard order: 0 locked, 1 unlocked, 2 completed.
         /// </summary>
         int[] roomSwitch;
+        /// <summary>
+        /// The room that LoadRoomSwitch unlocks, or -1. Load unlocks its first categories once the
+        /// category states are loaded, as loading them replaces the states.
+        /// </summary>
+        int roomUnlockedOnLoad = -1;
         int currentRoom;
 
         float level;
@@ -117,7 +122,7 @@ namespace Cultivate
                     // Saved "2,2" with four rooms gives 2,2,1,0.
                     if (templist [templist.Length - 1] == 2) {
                         roomSwitch [templist.Length] = 1;
-                        SetRoomFirstCategoryUnlock (templist.Length);
+                        roomUnlockedOnLoad = templist.Length;
                     }
                 }
                 else {
@@ -136,7 +141,7 @@ namespace Cultivate
                             break;
                         if (roomSwitch [i] == 0) {
                             roomSwitch [i] = 1;
-                            SetRoomFirstCategoryUnlock (i);
+                            roomUnlockedOnLoad = i;
                             break;
                         }
                     }
@@ -343,10 +348,14 @@ namespace Cultivate
                 // InitNew, which discards everything loaded so far.
                 string[] dataarr = str.Split ('?');
 
+                roomUnlockedOnLoad = -1;
                 LoadRoomSwitch (dataarr[0]);
                 LoadFurnitureSwitch (dataarr[1]);
                 LoadPlacedFurniture (dataarr[2]);
                 LoadFurnitureCategorySwitch (dataarr[3]);
+                if (roomUnlockedOnLoad != -1) {
+                    SetRoomFirstCategoryUnlock (roomUnlockedOnLoad);
+                }
                 currentRoom = int.Parse (dataarr[4]);
     			float templevel = 0;
     			try

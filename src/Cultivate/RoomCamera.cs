@@ -126,7 +126,7 @@ namespace Cultivate
             // 5*0.2/0.8 = 1.25 units behind the camera.
             float multiple = radius / m_Bounds.size.x;
             // Orders the limits so Min is the smaller one, whichever side the clamp lies on.
-            if (right < 0)
+            if (right < left)
             {
                 m_TranslationMaxY = left * multiple;
                 m_TranslationMinY = right * multiple;
@@ -305,7 +305,7 @@ namespace Cultivate
                 // Disable the spring movement
                 m_InSpring = false;
             }
-            else if (m_Momentum > 0.01f)
+            else if (Mathf.Abs(m_Momentum) > 0.01f)
             {
                 m_TranslationOffset = NGUIMath.SpringDampen(ref m_Momentum, 9f, delta);
                 m_TranslationTotalOffset += m_TranslationOffset;
@@ -343,13 +343,16 @@ namespace Cultivate
                 if (m_Threshold >= Mathf.Abs(m_Target - m_Current))
                 {
                     m_InSpring = false;
-                    // Only auto-moves started by SetMovement have a callback. Spring strength is
-                    // restored before it runs.
-                    if (m_AutoMoving && onComplete != null)
+                    // Only auto-moves started by SetMovement end here, with or without a
+                    // callback. Spring strength is restored before it runs.
+                    if (m_AutoMoving)
                     {
                         m_AutoMoving = false;
                         m_SpringStrength = defaultSpringStrength;
-                        onComplete();
+                        if (onComplete != null)
+                        {
+                            onComplete();
+                        }
                     }
                 }
             }
@@ -391,9 +394,9 @@ namespace Cultivate
                         Drag(touch.deltaPosition);
                     }
 
-                    if (touch.phase == TouchPhase.Ended)
+                    if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                     {
-                        if (touchId == 1)
+                        if (touchId == 1 && touch.phase == TouchPhase.Ended)
                         {
                             Raycast(touch.position);
                         }
