@@ -423,7 +423,6 @@ namespace Cultivate
                 }
                 else
                 {
-                    float distance =
                     m_oldTouchDistance = (UnityEngine.Input.GetTouch(0).position - UnityEngine.Input.GetTouch(1).position).magnitude;
                 }
             }
