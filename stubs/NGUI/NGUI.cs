@@ -1,6 +1,7 @@
 // Stand-in for the NGUI-style UI kit: the widgets, tween, drag effect, springs and UI raycast that
 // the game's scripts call, written from those calls.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -92,7 +93,7 @@ public static class NGUIMath
 /// <summary>Marks a camera that sees the UI: colliders on its object's layer are UI.</summary>
 public class UICamera : MonoBehaviour
 {
-    private static readonly System.Collections.Generic.List<UICamera> cameras = new System.Collections.Generic.List<UICamera>();
+    private static readonly List<UICamera> cameras = new List<UICamera>();
 
     private void Awake()
     {
