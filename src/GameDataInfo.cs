@@ -4,7 +4,7 @@ using Cultivate;
 
 /// <summary>
 /// The player's own data: balances, flags, time stamps and streaks. ImmediatelySave keeps it and
-/// DataBase's progress through PlayerPrefsDict; Instance loads what was kept.
+/// DataBase's progress in PlayerPrefs; Instance loads what was kept.
 /// </summary>
 [Serializable]
 public class GameDataInfo
@@ -53,8 +53,10 @@ public class GameDataInfo
 
     public void ImmediatelySave()
     {
-        PlayerPrefsDict.SetString("GameDataInfo", JsonUtility.ToJson(this));
-        PlayerPrefsDict.SetString("DataBase", DataBase.Instance.Save());
+        // Both values are set before the one write, so a save never keeps half of the pair.
+        PlayerPrefs.SetString("GameDataInfo", JsonUtility.ToJson(this));
+        PlayerPrefs.SetString("DataBase", DataBase.Instance.Save());
+        PlayerPrefs.Save();
     }
 
     public bool IsCharacterTypeUnlock(Characters.CharacterType type)
